@@ -6,8 +6,9 @@ namespace CYVOLIO;
 public struct StorageListInformation
 {
     /// <summary>
-    /// A managed array field does not marshal inline within a sequential layout.
+    /// Marshalled inline as StorageMaxNumber ints, which the native side fills in place.
     /// </summary>
+    [MarshalAs(UnmanagedType.ByValArray, SizeConst = CacheStorageController.StorageMaxNumber)]
     public int[] indexies_;
     public int count_;
 }

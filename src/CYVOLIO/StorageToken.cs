@@ -29,5 +29,25 @@ namespace CYVOLIO
             onFinishedCallback_ = default;
             mode_ = default;
         }
+
+        public void OnPoolCreate()
+        {
+        }
+
+        public void OnPoolGet()
+        {
+        }
+
+        /// <summary>
+        /// A released token is cleared at once, so the pool holds no file, data or callback.
+        /// </summary>
+        public void OnPoolRelease()
+        {
+            InitializeFields();
+        }
+
+        public void OnPoolDestroy()
+        {
+        }
     }
 }

@@ -63,7 +63,7 @@ namespace Prirobex
 			if (selfAction == null)
 				return;
 
-			selfAction();
+			selfAction.Action();
 		}
 
 		/// <summary>
@@ -74,7 +74,7 @@ namespace Prirobex
 			if (selfAction == null)
 				return;
 
-			selfAction(t);
+			selfAction.Action(t);
 		}
 
 
@@ -86,7 +86,7 @@ namespace Prirobex
 			if (selfAction == null)
 				return;
 
-			selfAction(t1, t2);
+			selfAction.Action(t1, t2);
 		}
 
 
@@ -98,7 +98,7 @@ namespace Prirobex
 			if (selfAction == null)
 				return;
 
-			selfAction(t1, t2, t3);
+			selfAction.Action(t1, t2, t3);
 		}
 		#endregion
 	}

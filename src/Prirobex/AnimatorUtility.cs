@@ -106,9 +106,7 @@ namespace Prirobex
                 {
                     continue;
                 }
-                // The IAction value is invoked with call syntax, so IAction has to be a delegate
-                // type.
-                action(animator);
+                action.Action(animator);
             }
         }
 
@@ -130,7 +128,7 @@ namespace Prirobex
                 {
                     continue;
                 }
-                action(animator, args1);
+                action.Action(animator, args1);
             }
         }
 

@@ -1,5 +1,7 @@
 using System;
+using System.Globalization;
 using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
 
 namespace Prirobex
 {
@@ -31,6 +33,10 @@ namespace Prirobex
             }
         }
 
+        /// <summary>
+        /// The device's current time, in seconds since UnixEpoch.
+        /// </summary>
+        [DllImport("__Internal", EntryPoint = "GetCurrentTime")]
         [MethodImpl(MethodImplOptions.PreserveSig)]
         public static extern long GetCurrentTime();
 
@@ -105,9 +111,12 @@ namespace Prirobex
             mm_colon_ss
         };
 
+        /// <summary>
+        /// Each Format name is the custom format it stands for, with "_colon_" read as ":".
+        /// </summary>
         public static string ToString(DateTime datetime, Format format)
         {
-            return null;
+            return datetime.ToString(format.ToString().Replace("_colon_", ":"), CultureInfo.InvariantCulture);
         }
 
         /// <summary>

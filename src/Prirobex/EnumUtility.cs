@@ -7,7 +7,7 @@ namespace Prirobex
     {
         public static string[] GetNames<T>() where T : Enum
         {
-            return null;
+            return Enum.GetNames(typeof(T));
         }
 
         /// <summary>

@@ -48,7 +48,7 @@ namespace Prirobex
         {
             // Skips null objects and calls that would not change state, so activation callbacks do
             // not fire again.
-            if (!self.SafeNotNull() ||  self.activeSelf == active)
+            if (!self.IsValidateSafe() ||  self.activeSelf == active)
             {
                 return;
             }
@@ -76,7 +76,7 @@ namespace Prirobex
         public static bool activeSelfSafe(this GameObject self)
         {
 
-            return self.SafeNotNull() ? self.activeSelf : false;
+            return self.IsValidateSafe() ? self.activeSelf : false;
         }
         /// <summary>
         /// GameObject.activeInHierarchy, nullチェック付き
@@ -86,7 +86,7 @@ namespace Prirobex
         public static bool activeInHierarchySafe(this GameObject self)
         {
 
-            return self.SafeNotNull() ? self.activeInHierarchy : false;
+            return self.IsValidateSafe() ? self.activeInHierarchy : false;
 
         }
 
@@ -100,7 +100,7 @@ namespace Prirobex
         public static void SetLayerSafe(this GameObject self, int layer, bool recursive = false)
         {
 
-            if (!self.SafeNotNull())
+            if (!self.IsValidateSafe())
                 return;
 
             self.layer = layer;
@@ -128,7 +128,7 @@ namespace Prirobex
         /// <param name="recursive"></param>
         public static void SetLayerSafe(this GameObject self, string layerName, bool recursive = false)
         {
-            if (!self.SafeNotNull())
+            if (!self.IsValidateSafe())
                 return;
 
             // NameToLayer returns -1 for an unknown name, and that value is assigned as given.
@@ -168,7 +168,7 @@ namespace Prirobex
             foreach (var item in self)
             {
                 // Unlike the List overload, destroyed or null elements are skipped.
-                if (item.SafeNotNull())
+                if (item.IsValidateSafe())
                 {
                     item.gameObject.SetActiveSafe(active);
                 }

@@ -106,5 +106,28 @@ namespace Prirobex
 
             return path;
         }
+
+        /// <summary>
+        /// 親がなければ Global -> Managers -> GameObjectUtility の下に生成する
+        /// </summary>
+        private static GameObject managerRoot_;
+
+        private static GameObject Create(GameObject prefab, bool worldPositionStays, GameObject parent)
+        {
+            if (parent == null)
+            {
+                if (managerRoot_ == null)
+                {
+                    var global = new GameObject("Global");
+                    var managers = new GameObject("Managers");
+                    managers.transform.SetParent(global.transform);
+                    managerRoot_ = new GameObject("GameObjectUtility");
+                    managerRoot_.transform.SetParent(managers.transform);
+                }
+                parent = managerRoot_;
+            }
+
+            return UnityEngine.Object.Instantiate(prefab, parent.transform, worldPositionStays);
+        }
     }
 }

@@ -15,7 +15,7 @@ namespace Prirobex
         {
             // A null reference is ignored, so this can be called on fields that were never
             // assigned.
-            if(self.SafeNotNull())
+            if(self.IsValidateSafe())
             {
                 self.Dispose();
             }

@@ -13,3 +13,17 @@ public interface IObjectPoolToken<in T>
 
     void OnFinalize(T temp);
 }
+
+/// <summary>
+/// Hooks an object pool calls on the pooled object itself as it is created, handed out, released and destroyed.
+/// </summary>
+public interface IObjectPoolToken
+{
+    void OnPoolCreate();
+
+    void OnPoolGet();
+
+    void OnPoolRelease();
+
+    void OnPoolDestroy();
+}

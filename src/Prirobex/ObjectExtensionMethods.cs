@@ -81,14 +81,14 @@ namespace Prirobex
         {
             // Only destroys objects whose name contains "(Clone)", the suffix Unity adds to
             // instantiated copies, so source assets and scene objects are left alone.
-            if (self.SafeNotNull() && self.name.Contains("(Clone)"))
+            if (self.IsValidateSafe() && self.name.Contains("(Clone)"))
             {
                 self.DestroySafe();
             }
         }
         public static void DestroySafe(this UnityEngine.Object self)
         {
-            if(self.SafeNotNull())
+            if(self.IsValidateSafe())
             {
                 // Destroy is deferred until the end of the current frame, so the object still
                 // exists for the rest of it.

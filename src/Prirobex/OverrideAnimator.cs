@@ -151,8 +151,7 @@ namespace Prirobex
                 // clips.
                 overrideList_.Add(new KeyValuePair<AnimationClip, AnimationClip>(sourceClips_[overrideNameList_.Count], clip));
                 overrideNameList_.Add(hashCode);
-                // Returns without setting isChange_, so a later ApplyOverrides does not push a
-                // newly added pair unless a replacement also happened.
+                isChange_ = true;
                 return;
             }
 

@@ -2,6 +2,10 @@ namespace Prirobex;
 
 public enum BackgroundKind
 {
+    /// <summary>
+    /// PageInitializer's value before a kind is chosen.
+    /// </summary>
+    NOT_SET = -1,
     Normal,
     ApplicationCapture,
     ApplicationCaptureBlur,
@@ -13,6 +17,10 @@ public enum BackgroundKind
 
 public enum BootDisplayKind
 {
+    /// <summary>
+    /// PageInitializer's value before a kind is chosen.
+    /// </summary>
+    NOT_SET = -1,
     Default,
     White,
     Black,
@@ -23,6 +31,10 @@ public enum BootDisplayKind
 
 public enum FooterFixedKind
 {
+    /// <summary>
+    /// PageInitializer's value before a kind is chosen.
+    /// </summary>
+    NOT_SET = -1,
     Auto,
     Shown,
     Max

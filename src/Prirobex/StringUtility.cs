@@ -70,5 +70,13 @@ namespace Prirobex
             }
             return builder_.ToString();
         }
+
+        /// <summary>
+        /// The UTF-8 bytes of the text, as ReadText decodes them.
+        /// </summary>
+        public static byte[] ToByteArray(this string self)
+        {
+            return Encoding.UTF8.GetBytes(self);
+        }
     }
 }

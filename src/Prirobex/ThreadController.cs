@@ -18,6 +18,25 @@ namespace Prirobex
 		private bool isStopThread_;	// ストップ要請管理フラグ
 		private bool isFixedBackground_;
 
+		/// <summary>
+		/// Starts finalized, so the first StartThread makes the thread.
+		/// </summary>
+		public ThreadController(IThreadUpdater updater)
+		{
+			updater_ = updater;
+			isFinalized_ = true;
+		}
+
+		/// <summary>
+		/// Waits for the released thread to end.
+		/// </summary>
+		private void Finalize()
+		{
+			thread_.Join();
+			stopwatch_.Stop();
+			FinalizeFields();
+			OnFinalize();
+		}
 
 		private void StopThread()
 		{
@@ -71,7 +90,7 @@ namespace Prirobex
 			{
 				try
 				{
-					updater_();
+					updater_.OnThreadUpdate();
 				}
 				catch (Exception e)
 				{

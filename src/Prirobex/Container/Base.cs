@@ -33,14 +33,42 @@ namespace Prirobex.Container
 
         private void Awake()
         {
+            cached_ = CreateCacheInternal();
+            serializeTypeHash_ = GetSerializeTypeHash();
+            Manager.Register(this);
+            OnInitializeInternal();
         }
 
+        /// <summary>
+        /// Recorders whose component has been destroyed leave the cache.
+        /// </summary>
         private void Update()
         {
+            foreach (var recorder in cacheHash_)
+            {
+                if (recorder.IsEmpty())
+                {
+                    removeHash_.Add(recorder);
+                }
+                else
+                {
+                    recorder.OnUpdate();
+                }
+            }
+            cacheHash_.ExceptWith(removeHash_);
+            removeHash_.Clear();
         }
 
         private void OnDestroy()
         {
+            OnFinalize();
+            Manager.Unregister(this);
+            foreach (var recorder in cacheHash_)
+            {
+                recorder.OnFinalize();
+            }
+            cacheHash_.Clear();
+            cached_ = false;
         }
 
         /// <summary>
@@ -50,16 +78,42 @@ namespace Prirobex.Container
         private bool TryGetType(Type compareType, out Type outType)
         {
             outType = null;
-            return default;
+            foreach (var type in serializeTypeHash_)
+            {
+                if (compareType.IsAssignableFrom(type))
+                {
+                    outType = type;
+                    return true;
+                }
+            }
+            return false;
         }
 
+        /// <summary>
+        /// Caches the recorders that hold a component.
+        /// </summary>
         private bool CreateCacheInternal()
         {
-            return default;
+            cacheHash_ = new HashSet<Recorder>();
+            removeHash_ = new HashSet<Recorder>();
+            if (recorderList_ == null)
+            {
+                return false;
+            }
+            foreach (var recorder in recorderList_)
+            {
+                if (recorder != null && !recorder.IsEmpty())
+                {
+                    recorder.OnInitialize();
+                    cacheHash_.Add(recorder);
+                }
+            }
+            return true;
         }
 
         private void OnInitializeInternal()
         {
+            OnInitialize();
         }
 
         protected virtual void OnInitialize()
@@ -72,12 +126,12 @@ namespace Prirobex.Container
 
         private static bool CompareUId(Recorder recorder, ulong uid)
         {
-            return default;
+            return recorder.EqualsUIdSafe(uid);
         }
 
         private static bool ComparePath(Recorder recorder, string path)
         {
-            return default;
+            return recorder.EqualsPathSafe(path);
         }
 
         /// <summary>
@@ -86,12 +140,19 @@ namespace Prirobex.Container
         /// </summary>
         private static Recorder FindRecorderInternal<T>(HashSet<Recorder> hashSet, T value, Func<Recorder, T, bool> compareFunc)
         {
+            foreach (var recorder in hashSet)
+            {
+                if (compareFunc(recorder, value))
+                {
+                    return recorder;
+                }
+            }
             return null;
         }
 
         private static Recorder FindRecorderInternal<TType, TCompareType>(HashSet<Recorder> hash, TCompareType compareValue, Func<Recorder, TCompareType, bool> compareFunc)
         {
-            return null;
+            return FindRecorderInternal(hash, compareValue, typeof(TType), compareFunc);
         }
 
         /// <summary>
@@ -100,27 +161,30 @@ namespace Prirobex.Container
         /// </summary>
         private static Recorder FindRecorderInternal<TCompareType>(HashSet<Recorder> hash, TCompareType compareValue, Type type, Func<Recorder, TCompareType, bool> compareFunc)
         {
-            return null;
+            // The recorded component's type has to be the one asked for, or derive from it.
+            return FindRecorderInternal(hash, compareValue, (recorder, value) => compareFunc(recorder, value) && type.IsAssignableFrom(recorder.GetComponentType()));
         }
 
         public Recorder FindRecorderFromUId<T>(ulong uid) where T : Component
         {
-            return null;
+            return FindRecorderFromUId(uid, typeof(T));
         }
 
         public Recorder FindRecorderFromUId(ulong uid, Type type)
         {
-            return null;
+            Type serializeType;
+            return TryGetType(type, out serializeType) ? FindRecorderInternal(cacheHash_, uid, type, CompareUId) : null;
         }
 
         public Recorder FindRecorderFromPath<T>(string path)
         {
-            return null;
+            return FindRecorderFromPath(path, typeof(T));
         }
 
         public Recorder FindRecorderFromPath(string path, Type type)
         {
-            return null;
+            Type serializeType;
+            return TryGetType(type, out serializeType) ? FindRecorderInternal(cacheHash_, path, type, ComparePath) : null;
         }
 
         private static TType FindInternal<TType, TCompareType>(HashSet<Recorder> hashSet, TCompareType value, Func<Recorder, TCompareType, bool> compareFunc) where TType : Component
@@ -158,9 +222,12 @@ namespace Prirobex.Container
             return FindInternal<T, ulong>(cacheHash_, uid, CompareUId);
         }
 
+        /// <summary>
+        /// One result for each uid, in order, null where none.
+        /// </summary>
         public T[] FindsFromUId<T>(params ulong[] uids) where T : Component
         {
-            return default;
+            return Array.ConvertAll(uids, FindFromUId<T>);
         }
 
         public Component FindFromUId(ulong uid, Type type)
@@ -170,7 +237,7 @@ namespace Prirobex.Container
 
         public Component[] FindsFromUId(Type type, params ulong[] uids)
         {
-            return default;
+            return Array.ConvertAll(uids, uid => FindFromUId(uid, type));
         }
 
         /// <summary>
@@ -188,12 +255,21 @@ namespace Prirobex.Container
 
         public T Find<T>() where T : Component
         {
-            return default;
+            var recorder = FindRecorderInternal(cacheHash_, typeof(T), (r, type) => type.IsAssignableFrom(r.GetComponentType()));
+            return recorder == null ? null : recorder.GetComponent<T>();
         }
 
         public T[] FindAll<T>() where T : Component
         {
-            return default;
+            var list = new List<T>();
+            foreach (var recorder in cacheHash_)
+            {
+                if (typeof(T).IsAssignableFrom(recorder.GetComponentType()))
+                {
+                    list.Add(recorder.GetComponent<T>());
+                }
+            }
+            return list.ToArray();
         }
 
         /// <summary>
@@ -201,12 +277,18 @@ namespace Prirobex.Container
         /// </summary>
         protected virtual HashSet<Type> GetSerializeTypeHash()
         {
-            return default;
+            // By default, the types its recorders hold.
+            var hash = new HashSet<Type>();
+            foreach (var recorder in cacheHash_)
+            {
+                hash.Add(recorder.GetComponentType());
+            }
+            return hash;
         }
 
-        public string ScriptAssetName { get { return default; } }
-        public ulong MasterUId { get { return default; } }
-        protected HashSet<Recorder> CacheHash { get { return default; } }
-        protected bool Cached { get { return default; } }
+        public string ScriptAssetName { get { return scriptAssetName_; } }
+        public ulong MasterUId { get { return masterUId_; } }
+        protected HashSet<Recorder> CacheHash { get { return cacheHash_; } }
+        protected bool Cached { get { return cached_; } }
     }
 }

@@ -16,22 +16,22 @@ namespace Prirobex.Container
         /// </summary>
         public static Recorder FindRecorderFromUIdSafe<T>(this Base self, ulong uid) where T : Component
         {
-            return default;
+            return self == null ? null : self.FindRecorderFromUId<T>(uid);
         }
 
         public static Recorder FindRecorderFromUIdSafe(this Base self, ulong uid, Type type)
         {
-            return default;
+            return self == null ? null : self.FindRecorderFromUId(uid, type);
         }
 
         public static Recorder FindRecorderFromPathSafe<T>(this Base self, string path)
         {
-            return default;
+            return self == null ? null : self.FindRecorderFromPath<T>(path);
         }
 
         public static Recorder FindRecorderFromPathSafe(this Base self, string path, Type type)
         {
-            return default;
+            return self == null ? null : self.FindRecorderFromPath(path, type);
         }
 
         /// <summary>
@@ -40,22 +40,22 @@ namespace Prirobex.Container
         /// </summary>
         public static T FindFromUIdSafe<T>(this Base self, ulong uid) where T : Component
         {
-            return default;
+            return self == null ? null : self.FindFromUId<T>(uid);
         }
 
         public static Component FindFromUIdSafe(this Base self, ulong uid, Type type)
         {
-            return default;
+            return self == null ? null : self.FindFromUId(uid, type);
         }
 
         public static T FindFromPathSafe<T>(this Base self, string path) where T : Component
         {
-            return default;
+            return self == null ? null : self.FindFromPath<T>(path);
         }
 
         public static Component FindFromPathSafe(this Base self, string path, Type type)
         {
-            return default;
+            return self == null ? null : self.FindFromPath(path, type);
         }
 
         /// <summary>
@@ -63,12 +63,12 @@ namespace Prirobex.Container
         /// </summary>
         public static T FindSafe<T>(this Base self) where T : Component
         {
-            return default;
+            return self == null ? null : self.Find<T>();
         }
 
         public static T[] FindAllSafe<T>(this Base self) where T : Component
         {
-            return default;
+            return self == null ? new T[0] : self.FindAll<T>();
         }
     }
 }

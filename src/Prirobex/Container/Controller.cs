@@ -19,22 +19,38 @@ namespace Prirobex.Container
         /// </summary>
         private Dictionary<object, Component> cacheDict_;
 
+        public Controller(Base container)
+        {
+            container_ = container;
+            cacheDict_ = new Dictionary<object, Component>(DictionaryCapacity);
+        }
+
         public virtual void OnInitialize()
         {
         }
 
         public virtual void OnFinalize()
         {
+            cacheDict_.Clear();
         }
 
         public int GetInstanceID()
         {
-            return default;
+            return container_.GetInstanceID();
         }
 
+        /// <summary>
+        /// A cached component that has been destroyed leaves the cache, so it is looked up again.
+        /// </summary>
         protected T GetCacheComponent<T>(object key) where T : Component
         {
-            return default;
+            Component compo;
+            if (cacheDict_.TryGetValue(key, out compo) && compo != null)
+            {
+                return compo as T;
+            }
+            cacheDict_.Remove(key);
+            return null;
         }
 
         /// <summary>
@@ -42,22 +58,31 @@ namespace Prirobex.Container
         /// </summary>
         protected TReturnType GetComponentInternal<TReturnType, TCompareType>(object key, Func<TCompareType, TReturnType> findFunc) where TReturnType : Component
         {
-            return default;
+            var compo = GetCacheComponent<TReturnType>(key);
+            if (compo == null)
+            {
+                compo = findFunc((TCompareType)key);
+                if (compo != null)
+                {
+                    cacheDict_[key] = compo;
+                }
+            }
+            return compo;
         }
 
         public T GetComponent<T>(ulong uid) where T : Component
         {
-            return default;
+            return GetComponentInternal<T, ulong>(uid, container_.FindFromUIdSafe<T>);
         }
 
         public T GetComponentFromPath<T>(string path) where T : Component
         {
-            return default;
+            return GetComponentInternal<T, string>(path, container_.FindFromPathSafe<T>);
         }
 
         public T[] GetComponents<T>() where T : Component
         {
-            return default;
+            return container_.FindAllSafe<T>();
         }
     }
 }

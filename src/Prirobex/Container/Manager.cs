@@ -30,18 +30,24 @@ namespace Prirobex.Container
         {
             get
             {
-                return default;
+                if (instance_ == null)
+                {
+                    instance_ = new Manager();
+                    instance_.controllerDict_ = new Dictionary<string, Controller>(DictionaryCapacity);
+                    instance_.containerDict_ = new Dictionary<int, Base>(DictionaryCapacity);
+                }
+                return instance_;
             }
         }
 
         public bool Exists(Base container)
         {
-            return default;
+            return container != null && containerDict_.ContainsKey(container.GetInstanceID());
         }
 
         private static bool IsValidateInstance()
         {
-            return default;
+            return instance_ != null;
         }
 
         /// <summary>
@@ -49,37 +55,45 @@ namespace Prirobex.Container
         /// </summary>
         private static string GetReferenceName(Base container)
         {
-            return default;
+            return container.ScriptAssetName ?? string.Empty;
         }
 
+        /// <summary>
+        /// The controller of the container whose ScriptAssetName is TOwner's name.
+        /// </summary>
         public static Controller GetController<TOwner>() where TOwner : class
         {
-            return default;
+            return IsValidateInstance() ? instance_.GetController(typeof(TOwner).Name) : null;
         }
 
         public Controller GetController(string key)
         {
-            return default;
+            Controller controller;
+            return key != null && controllerDict_.TryGetValue(key, out controller) ? controller : null;
         }
 
         public static TComponent GetComponent<TOwner, TComponent>(ulong uid) where TOwner : class where TComponent : Component
         {
-            return default;
+            var controller = GetController<TOwner>();
+            return controller == null ? null : controller.GetComponent<TComponent>(uid);
         }
 
         public Component GetComponent<TOwner>(ulong uid) where TOwner : class
         {
-            return default;
+            var controller = GetController(typeof(TOwner).Name);
+            return controller == null ? null : controller.GetComponent<Component>(uid);
         }
 
         public static TComponent GetComponent<TOwner, TComponent>(string path) where TOwner : class where TComponent : Component
         {
-            return default;
+            var controller = GetController<TOwner>();
+            return controller == null ? null : controller.GetComponentFromPath<TComponent>(path);
         }
 
         public static TComponent[] GetComponents<TOwner, TComponent>() where TOwner : class where TComponent : Component
         {
-            return default;
+            var controller = GetController<TOwner>();
+            return controller == null ? null : controller.GetComponents<TComponent>();
         }
 
         /// <summary>
@@ -88,26 +102,54 @@ namespace Prirobex.Container
         /// </summary>
         public static void Register(Base container)
         {
+            if (container != null)
+            {
+                Instance.Register(CreateController(container), container);
+            }
         }
 
         private static Controller CreateController(Base container)
         {
-            return null;
+            return new Controller(container);
         }
 
         private bool Register(Controller controller, Base container)
         {
-            return default;
+            int instanceId = container.GetInstanceID();
+            if (containerDict_.ContainsKey(instanceId))
+            {
+                return false;
+            }
+            controllerDict_[GetReferenceName(container)] = controller;
+            containerDict_.Add(instanceId, container);
+            controller.OnInitialize();
+            return true;
         }
 
         public static bool Unregister(Base container)
         {
-            return default;
+            return (object)container != null && IsValidateInstance() && instance_.Unregister(container.GetInstanceID());
         }
 
+        /// <summary>
+        /// Drops the container and its controller, and finalizes the controller.
+        /// </summary>
         public bool Unregister(int instanceId)
         {
-            return default;
+            Base container;
+            if (!containerDict_.TryGetValue(instanceId, out container))
+            {
+                return false;
+            }
+            containerDict_.Remove(instanceId);
+            string key = GetReferenceName(container);
+            Controller controller = GetController(key);
+            if (controller != null && controller.GetInstanceID() == instanceId)
+            {
+                controllerDict_.Remove(key);
+                controller.OnFinalize();
+            }
+            return true;
         }
 
         /// <summary>
@@ -115,7 +157,8 @@ namespace Prirobex.Container
         /// </summary>
         public bool Unregister<TOwner>()
         {
-            return default;
+            var controller = GetController(typeof(TOwner).Name);
+            return controller != null && Unregister(controller.GetInstanceID());
         }
     }
 }

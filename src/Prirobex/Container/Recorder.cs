@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using Prirobex.Container;
 
@@ -11,7 +12,7 @@ namespace Prirobex.Container
         /// Zero, the default of an unassigned serialized ulong, marks a recorder with no id.
         /// </summary>
         public const ulong DEFAULT_UID = 0UL;
-        public static readonly Type DefaultComponentType = default;
+        public static readonly Type DefaultComponentType = typeof(Component);
 
         /// <summary>
         /// These fields are serialized, so the component reference, id, names and path are stored
@@ -30,16 +31,43 @@ namespace Prirobex.Container
         /// </summary>
         [SerializeField] private string path_;
 
+        /// <summary>
+        /// Names and path are taken from the component where the serialized ones are empty.
+        /// </summary>
         public void OnInitialize()
         {
+            if (IsEmpty())
+            {
+                return;
+            }
+            if (string.IsNullOrEmpty(gameObjectName_))
+            {
+                gameObjectName_ = compo_.gameObject.name;
+            }
+            if (string.IsNullOrEmpty(componentTypeName_))
+            {
+                componentTypeName_ = compo_.GetType().AssemblyQualifiedName;
+            }
+            if (string.IsNullOrEmpty(path_))
+            {
+                path_ = Utility.GetContainerPath(compo_);
+            }
         }
 
+        /// <summary>
+        /// The path is renewed when the component has moved.
+        /// </summary>
         public void OnUpdate()
         {
+            if (!IsEmpty() && !ValidatePath())
+            {
+                path_ = Utility.GetContainerPath(compo_);
+            }
         }
 
         public void OnFinalize()
         {
+            compo_ = null;
         }
 
         /// <summary>
@@ -47,42 +75,55 @@ namespace Prirobex.Container
         /// </summary>
         public Component GetComponent(Type type)
         {
-            return null;
+            // The recorded component when it is of that type, else that type's component on the same GameObject.
+            if (IsEmpty())
+            {
+                return null;
+            }
+            return type.IsInstanceOfType(compo_) ? compo_ : compo_.GetComponent(type);
         }
 
         public T GetComponent<T>() where T : Component
         {
-            return default;
+            return GetComponent(typeof(T)) as T;
         }
 
         public Type GetComponentType()
         {
-            return null;
+            if (!string.IsNullOrEmpty(componentTypeName_))
+            {
+                Type type = Type.GetType(componentTypeName_) ?? AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(componentTypeName_)).FirstOrDefault(t => t != null);
+                if (type != null)
+                {
+                    return type;
+                }
+            }
+            return IsEmpty() ? DefaultComponentType : compo_.GetType();
         }
 
         public bool EqualsName(Component compo)
         {
-            return default;
+            return compo != null && GameObjectName == compo.gameObject.name;
         }
 
         public bool EqualsName(Recorder recorder)
         {
-            return default;
+            return recorder != null && GameObjectName == recorder.GameObjectName;
         }
 
         public bool IsEmpty()
         {
-            return default;
+            return compo_ == null;
         }
 
         public bool ValidatePath()
         {
-            return default;
+            return !IsEmpty() && path_ == Utility.GetContainerPath(compo_);
         }
 
-        public ulong UId { get { return default; } }
-        public string GameObjectName { get { return default; } }
-        public string ComponentTypeName { get { return default; } }
-        public string Path { get { return default; } }
+        public ulong UId { get { return uid_; } }
+        public string GameObjectName { get { return gameObjectName_; } }
+        public string ComponentTypeName { get { return componentTypeName_; } }
+        public string Path { get { return path_; } }
     }
 }

@@ -11,12 +11,12 @@ namespace Prirobex.Container
         /// </summary>
         public static bool EqualsComponentSafe(this Recorder self, Component compo)
         {
-            return default;
+            return self != null && compo != null && self.GetComponent<Component>() == compo;
         }
 
         public static bool EqualsUIdSafe(this Recorder self, Recorder compare)
         {
-            return default;
+            return self != null && compare != null && self.UId == compare.UId;
         }
 
         /// <summary>
@@ -25,17 +25,17 @@ namespace Prirobex.Container
         /// </summary>
         public static bool EqualsUIdSafe(this Recorder self, ulong uid)
         {
-            return default;
+            return self != null && self.UId == uid;
         }
 
         public static bool EqualsNameSafe(this Recorder self, Recorder compare)
         {
-            return default;
+            return self != null && self.EqualsName(compare);
         }
 
         public static bool EqualsPathSafe(this Recorder self, Recorder compare)
         {
-            return default;
+            return self != null && compare != null && self.Path == compare.Path;
         }
 
         /// <summary>
@@ -44,7 +44,7 @@ namespace Prirobex.Container
         /// </summary>
         public static bool EqualsPathSafe(this Recorder self, string path)
         {
-            return default;
+            return self != null && path != null && self.Path == path;
         }
     }
 }

@@ -10,7 +10,15 @@ namespace Prirobex.Container
         /// </summary>
         public static string GetContainerPath(Component compo)
         {
-            return default;
+            // Below the nearest enclosing object that carries a Base, from the top when there is none.
+            for (Transform root = compo.transform; root != null; root = root.parent)
+            {
+                if (root.GetComponent<Base>() != null)
+                {
+                    return GetTreePathRecursive(root, compo);
+                }
+            }
+            return GetTreePathRecursive(null, compo);
         }
 
         /// <summary>
@@ -18,7 +26,18 @@ namespace Prirobex.Container
         /// </summary>
         public static string GetTreePathRecursive(Transform root, Component compo)
         {
-            return default;
+            // The GameObject names from just below root down to compo, joined by "/".
+            Transform self = compo.transform;
+            if (self == root)
+            {
+                return string.Empty;
+            }
+            Transform parent = self.parent;
+            if (parent == null || parent == root)
+            {
+                return self.name;
+            }
+            return GetTreePathRecursive(root, parent) + "/" + self.name;
         }
     }
 }

@@ -1,0 +1,8 @@
+namespace Prirobex;
+
+/// <summary>
+/// Marks the tokens a ThreadController works with.
+/// </summary>
+public interface IThreadToken<T>
+{
+}
