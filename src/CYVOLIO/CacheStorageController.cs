@@ -532,12 +532,12 @@ namespace CYVOLIO
 
 		private static string GetStorageDirectoryName(int storageIndex)
 		{
-			return null;
+			return storageIndex.ToString();
 		}
 
 		private static string GetTemporaryCacheDirectory(string storageDirName)
 		{
-			return null;
+			return Path.Combine(ApplicationUtility.temporaryCachePath, storageDirName);
 		}
 
 		public static string GetFilePath(string fileName)

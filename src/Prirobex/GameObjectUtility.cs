@@ -107,11 +107,11 @@ namespace Prirobex
             return path;
         }
 
-        /// <summary>
-        /// 親がなければ Global -> Managers -> GameObjectUtility の下に生成する
-        /// </summary>
         private static GameObject managerRoot_;
 
+        /// <summary>
+        /// プレハブからインスタンスを生成する。親がなければ Global -> Managers -> GameObjectUtility の下に生成する
+        /// </summary>
         private static GameObject Create(GameObject prefab, bool worldPositionStays, GameObject parent)
         {
             if (parent == null)

@@ -40,8 +40,6 @@ namespace UnityEngine
 
         public int childCount { get { return children_.Count; } }
 
-        public Transform GetChild(int index) { return children_[index]; }
-
         public void SetParent(Transform parent) { SetParent(parent, true); }
 
         public void SetParent(Transform parent, bool worldPositionStays)

@@ -24,13 +24,6 @@ namespace UnityEngine
     public struct Vector3
     {
         public float x, y, z;
-
-        public Vector3(float x, float y, float z)
-        {
-            this.x = x;
-            this.y = y;
-            this.z = z;
-        }
     }
 
     public struct Vector4
@@ -49,8 +42,6 @@ namespace UnityEngine
     public struct Quaternion
     {
         public float x, y, z, w;
-
-        public static Quaternion identity { get { return new Quaternion { w = 1f }; } }
     }
 
     public struct Color
