@@ -112,8 +112,6 @@ namespace Tests
 
         private class RendererPool : ObjectPoolComponentBase<SpriteRenderer>
         {
-            protected override SpriteRenderer CreateInstance() { return new GameObject("pooled").AddComponent<SpriteRenderer>(); }
-
             public override void OnActive(SpriteRenderer temp) { temp.SetActiveSafe(true); }
 
             public override void OnInactive(SpriteRenderer temp) { temp.SetActiveSafe(false); }
@@ -126,6 +124,7 @@ namespace Tests
             SpriteRenderer renderer = pool.Get();
             pool.Release(renderer);
 
+            Assert.Equal("SpriteRenderer", renderer.gameObject.name);
             Assert.False(renderer.gameObject.activeSelf);
             Assert.Same(renderer, pool.Get());
             Assert.True(renderer.gameObject.activeSelf);
@@ -138,6 +137,10 @@ namespace Tests
 
             Assert.Equal(0x33 / 255f, color.r, 4);
             Assert.Equal(0x3366CC, Prirobex.ColorUtility.Convert(color));
+            Assert.Equal(0x4C99E5, Prirobex.ColorUtility.Convert(new Color(0.3f, 0.6f, 0.9f, 1f)));
+            Assert.Equal(0xFF7F00, Prirobex.ColorUtility.Convert(new Color(1f, 0.5f, 0f, 1f)));
+            for (int value = 0; value < 256; value++)
+                Assert.Equal(value * 0x010101, Prirobex.ColorUtility.Convert(Prirobex.ColorUtility.Convert(value * 0x010101)));
             Assert.Equal(new Color(1f, 0f, 0f, 1f), Prirobex.ColorUtility.ConvertString("#F00"));
             Assert.Equal(0x80 / 255f, Prirobex.ColorUtility.ConvertString("#00000080").a, 4);
             Assert.Equal(Color.white, Prirobex.ColorUtility.ConvertString("red"));
@@ -161,6 +164,7 @@ namespace Tests
             UnityEngine.Object.Destroy(destroyed);
             destroyed.SetActiveSafe(false);
             destroyed.SetLayerSafe(4, true);
+            ((Component)null).SetLayerSafe(4, true);
             destroyed.DestroySafe();
 
             Assert.True(resource.disposed);

@@ -86,13 +86,9 @@ namespace Prirobex
         }
 
 
-		/// <summary>
-		/// The length is cast to ushort without the range check that IsValidate applies. Example:
-		/// 70000 bits would store a count of 4464 but still write all 70000 bools.
-		/// </summary>
 		public static bool WriteSafe(this BinaryWriter self,BitArray bitArray )
 		{
-            if (!self.WriteSafe((ushort)bitArray.Length))
+            if (!BinaryWriterUtility.IsValidate(self, bitArray.Length))
             {
                 return false;
             }

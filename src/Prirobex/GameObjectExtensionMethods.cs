@@ -17,9 +17,7 @@ namespace Prirobex
             // Tries the existing component first, so a duplicate is never added.
             TComponent comp = self.GetComponent<TComponent>();
 
-            // On an object inactive in the hierarchy nothing is added, so the result can still be
-            // null.
-            if (comp == null && self.activeInHierarchy)
+            if (comp == null)
             {
                 comp = self.AddComponent<TComponent>();
             }
@@ -34,10 +32,14 @@ namespace Prirobex
         /// <param name="self"></param>
         public static void PlayAnimatorSafe(this GameObject self)
         {
-            // Throws if the object has no Animator, because GetComponent returns null.
-            self.GetComponent<Animator>().enabled = true;
+            Animator animator = self.GetComponent<Animator>();
+            if (animator == null)
+            {
+                return;
+            }
+            animator.enabled = true;
             // Play(0) restarts state hash 0 on layer 0.
-            self.GetComponent<Animator>().Play(0);
+            animator.Play(0);
         }
         /// <summary>
         /// GameObject.SetActive, nullチェック付き
@@ -153,9 +155,10 @@ namespace Prirobex
             int count = self.Count;
             for (int i = 0; i < count; i++)
             {
-                // A null element throws here, because .gameObject is read before any null check
-                // runs.
-                self[i].gameObject.SetActiveSafe(active);
+                if (self[i].IsValidateSafe())
+                {
+                    self[i].gameObject.SetActiveSafe(active);
+                }
             }
 
 
@@ -167,7 +170,7 @@ namespace Prirobex
         {
             foreach (var item in self)
             {
-                // Unlike the List overload, destroyed or null elements are skipped.
+                // Destroyed or null elements are skipped.
                 if (item.IsValidateSafe())
                 {
                     item.gameObject.SetActiveSafe(active);

@@ -24,8 +24,8 @@ namespace Prirobex
         /// </summary>
         protected void Awake()
         {
-            // Awake never assigns instance_, so Instance stays null unless an OnInitialize
-            // override sets it. An override that skips the base call also skips DontDestroyOnLoad.
+            instance_ = this as T;
+            // An override that skips the base call also skips DontDestroyOnLoad.
             OnInitialize();
         }
 
@@ -39,10 +39,11 @@ namespace Prirobex
             {
                 ((BridgeMonoBehaviour)(object)this).BridgeDone();
             }
-            // Any instance being destroyed clears the shared instance_, not only the one stored
-            // there. A second copy destroyed while the first lives therefore leaves Instance null.
-            instance_ = null;
-            // OnFinalize runs after instance_ is cleared, so overrides see Instance as null.
+            if (instance_ == this)
+            {
+                instance_ = null;
+            }
+            // OnFinalize runs after instance_ is cleared, so the instance's overrides see Instance as null.
             OnFinalize();
         }
 

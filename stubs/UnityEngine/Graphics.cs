@@ -24,7 +24,7 @@ namespace UnityEngine
     /// </summary>
     public class Material : Object
     {
-        private readonly Dictionary<int, object> properties_ = new Dictionary<int, object>();
+        internal Dictionary<int, object> properties_ = new Dictionary<int, object>();
 
         public Material(Shader shader) { this.shader = shader; }
 

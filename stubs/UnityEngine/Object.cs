@@ -70,6 +70,8 @@ namespace UnityEngine
             if (source == null)
             {
                 var copy = (Object)original.MemberwiseClone();
+                if (copy is Material material)
+                    material.properties_ = new Dictionary<int, object>(material.properties_);
                 copy.instanceId_ = Interlocked.Increment(ref nextInstanceId_);
                 copy.name = original.name + "(Clone)";
                 return (T)copy;
