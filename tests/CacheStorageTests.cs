@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using CYVOLIO;
 using Xunit;
@@ -44,20 +45,21 @@ namespace Tests
         {
             Assert.True(storage_.WriteFile("song_1.acb", Bytes("cue sheet")));
             Assert.True(storage_.WriteFile("song_1.awb", Bytes("wave bank")));
+            Assert.True(storage_.WriteFile("song_1.acb", Bytes("cue")));
             var lines = new StringBuilder();
             storage_.AppendDrawableLines(lines);
 
             Assert.True(storage_.ReadFile("song_1.awb", out byte[] data));
             Assert.Equal("wave bank", Encoding.UTF8.GetString(data));
-            Assert.Equal(Bytes("cue sheet"), File.ReadAllBytes(InSlot(0, "song_1.acb")));
+            Assert.Equal(Bytes("cue"), File.ReadAllBytes(InSlot(0, "song_1.acb")));
             Assert.True(storage_.Exists("song_1.acb"));
             Assert.False(storage_.Exists("song_2.acb"));
             Assert.False(storage_.ReadFile("other_1.acb", out data));
             Assert.Null(data);
             Assert.Equal(1, storage_.GetRecordVersion("song_5.acb"));
             Assert.Equal(0, storage_.GetRecordVersion("other.acb"));
-            Assert.Contains("Storage 0: 18 bytes", lines.ToString());
-            Assert.Contains("song ver.1 18 bytes", lines.ToString());
+            Assert.Contains("Storage 0: 12 bytes", lines.ToString());
+            Assert.Contains("song ver.1 12 bytes", lines.ToString());
         }
 
         [Fact]
@@ -135,6 +137,25 @@ namespace Tests
         }
 
         [Fact]
+        public void AMemberAddedWhileItsPackWaitsIsWrittenLaterIntoAnUnmountedSlot()
+        {
+            storage_.WriteFile("PreviewPackage_a_1.acb", Bytes("a"));
+            // Holds the thread back (its lock) until b is added and the slot unmounted, as a busy device would.
+            lock (typeof(CacheStorageController).GetField("waitTokens_", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(storage_))
+            {
+                storage_.FlushAll();
+                storage_.WriteFile("PreviewPackage_b_1.acb", Bytes("b"));
+                storage_.UnmountAll();
+            }
+            storage_.OnThreadUpdate();
+            Restart();
+            storage_.AddRecord(0, "PreviewPackage0", (ulong)new FileInfo(InSlot(0, "PreviewPackage0")).Length);
+
+            Assert.True(storage_.ReadFile("PreviewPackage_b_1.acb", out byte[] data));
+            Assert.Equal("b", Encoding.UTF8.GetString(data));
+        }
+
+        [Fact]
         public void RemoveDeleteFileDeleteAndDeleteAll()
         {
             storage_.WriteFile("song_1.acb", Bytes("song"));
@@ -198,6 +219,7 @@ namespace Tests
             Assert.Equal(-1, idle.FindIndex(1));
 
             Assert.False(storage_.WriteFile("PreviewPackage_a_name_that_is_too_long_1.acb", Bytes("x")));
+            Assert.False(storage_.WriteFile("PreviewPackage_" + new string('\u00f3', 12), Bytes("x")));
             for (int i = 0; i < CacheStorageController.StorageMaxNumber; i++)
                 storage_.AddRecord(i, "filler" + i + ".acb", SlotLimit);
             Assert.Equal(-1, storage_.FindIndex(1));

@@ -97,7 +97,8 @@ namespace CYVOLIO
 				}
 				foreach (StorageToken token in waitTokens_)
 				{
-					if (token.mode_ == StorageToken.Mode.Writer && WriteFileInternal(token.index_, token.fileName_, token.data_))
+					int mounted = External.Mount(token.index_);
+					if (token.mode_ == StorageToken.Mode.Writer && (mounted == ResultSuccess || mounted == ResultAlreadyMounted) && WriteFileInternal(token.index_, token.fileName_, token.data_))
 					{
 						token.onFinishedCallback_.CallSafe(token.data_);
 					}
@@ -242,7 +243,7 @@ namespace CYVOLIO
 				return false;
 			}
 			bool isPreview = RecordManager.IsInPreviewPack(fileName);
-			if (isPreview && fileName.Length > PreviewPack.Contents.FileNameLength)
+			if (isPreview && Encoding.UTF8.GetByteCount(fileName) > PreviewPack.Contents.FileNameLength)
 			{
 				DebugLogFormat("CacheStorage: {0} is longer than {1}", fileName, PreviewPack.Contents.FileNameLength);
 				return false;
@@ -344,12 +345,22 @@ namespace CYVOLIO
 				{
 					return;
 				}
+				int flushCount = pack.flushCount_;
 				StorageToken token = GetToken(pool_);
 				token.mode_ = StorageToken.Mode.Writer;
 				token.index_ = index;
 				token.fileName_ = pack.previewPackFileName_;
 				token.data_ = buffer;
-				token.onFinishedCallback_ = written => pack.flush_ = false;
+				// A pack changed after its buffer was taken stays marked for the next FlushAll; cleared before the
+				// count is read, so a Flush on the other thread meanwhile is never undone.
+				token.onFinishedCallback_ = written =>
+				{
+					pack.flush_ = false;
+					if (pack.flushCount_ != flushCount)
+					{
+						pack.flush_ = true;
+					}
+				};
 				lock (waitTokens_)
 				{
 					waitTokens_.Add(token);
@@ -674,6 +685,10 @@ namespace CYVOLIO
 			/// Set by Flush and checked before writing, so an unchanged pack is not written again.
 			/// </summary>
 			internal bool flush_; // 0x3C
+			/// <summary>
+			/// Counts the calls to Flush, so a write can tell whether the pack changed after its buffer was taken.
+			/// </summary>
+			internal int flushCount_;
 			internal string previewPackFileName_; // 0x40
 
 			public override ulong Size { get { return (ulong)GetTotalSize(); } }
@@ -774,6 +789,7 @@ namespace CYVOLIO
 
 			public void Flush()
 			{
+				++flushCount_;
 				flush_ = true;
 			}
 
@@ -941,6 +957,10 @@ namespace CYVOLIO
 			/// </summary>
 			public int hashCode_; // 0x34
 			private string[] fileNames_; // 0x38
+			/// <summary>
+			/// The size of each file, in the order of fileNames_.
+			/// </summary>
+			private ulong[] fileSizes_;
 
 			/// <summary>
 			/// The item's name without version and extension.
@@ -976,18 +996,24 @@ namespace CYVOLIO
 			/// </summary>
 			public override void Add(string fileName, ulong length, ushort ver)
 			{
-				if (Array.IndexOf(fileNames_, fileName) < 0)
+				int index = Array.IndexOf(fileNames_, fileName);
+				if (index < 0)
 				{
 					Array.Resize(ref fileNames_, fileNames_.Length + 1);
-					fileNames_[fileNames_.Length - 1] = fileName;
-					size_ += length;
+					Array.Resize(ref fileSizes_, fileSizes_.Length + 1);
+					index = fileNames_.Length - 1;
+					fileNames_[index] = fileName;
 				}
+				// The new size replaces the file's old one.
+				size_ = size_ - fileSizes_[index] + length;
+				fileSizes_[index] = length;
 				version_ = ver;
 			}
 
 			public override void Overwrite(string fileName, ulong length, ushort ver)
 			{
 				fileNames_ = new[] { fileName };
+				fileSizes_ = new[] { length };
 				size_ = length;
 				version_ = ver;
 			}
@@ -999,6 +1025,7 @@ namespace CYVOLIO
 				version_ = 0;
 				hashCode_ = 0;
 				fileNames_ = new string[0];
+				fileSizes_ = new ulong[0];
 			}
 
 			public Record()
