@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 
@@ -10,6 +12,7 @@ namespace Prirobex
 		/// <summary>
 		/// Deserialization
 		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static bool DeserializeData(ref byte[] inData, Action<object> action)
 		{
 			if (inData == null)
@@ -28,6 +31,7 @@ namespace Prirobex
 				{
 					stream.Seek(0, SeekOrigin.Begin);
 					BinaryFormatter formatter = new BinaryFormatter();
+					formatter.Binder = new SaveDataBinder(typeof(object), Assembly.GetCallingAssembly());
 					object obj = formatter.Deserialize(stream);
 					if (action != null)
 					{
@@ -47,6 +51,7 @@ namespace Prirobex
 		/// <summary>
 		/// Deserialization
 		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static bool TryDeserializeData(
 			ref byte[] inData, Action<object> action)
 		{
@@ -66,6 +71,7 @@ namespace Prirobex
 				{
 					stream.Seek(0, SeekOrigin.Begin);
 					BinaryFormatter formatter = new BinaryFormatter();
+					formatter.Binder = new SaveDataBinder(typeof(object), Assembly.GetCallingAssembly());
 					object obj = formatter.Deserialize(stream);
 					if (action != null)
 					{

@@ -126,9 +126,8 @@ namespace Prirobex
         {
             if(self != null)
             {
-                // Destroys only this component, not its GameObject, and does so at the end of the
-                // frame.
-                GameObject.Destroy(self);
+                // Destroys the component's GameObject at the end of the frame.
+                GameObject.Destroy(self.gameObject);
             }
         }
 

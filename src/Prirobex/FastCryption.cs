@@ -35,7 +35,7 @@ namespace Prirobex {
             bool isEncrypted = false;
 
             var keyCount = 0;
-            for (int i = 0; i < EncryptedKeys.Length; ++i) {
+            for (int i = 0; i < EncryptedKeys.Length && 9 + i <= data.Length; ++i) {
                 if (EncryptedKeys[i] == data[data.Length - 9 - i]) {
                     ++keyCount;
                 }
@@ -59,7 +59,7 @@ namespace Prirobex {
                     data[i] = (byte)(data[i] ^ EncryptedKeys[(i % EncryptedKeys.Length)]);
                 }
             #else
-                for (int i = 0; i < encryptKeyArray.Length; ++i) {
+                for (int i = 0; i < encryptKeyArray.Length && 9 + i <= data.Length; ++i) {
                     data[data.Length - (byte)(9+i)] = (byte)(data[data.Length - (byte)(9+i)] ^ encryptKeyArray[i]);
                 }
             #endif
@@ -160,7 +160,7 @@ namespace Prirobex {
         /// </summary>
         /// <param name="data"></param>
         static public void DecryptResizeBuffer(ref byte[] data) {
-            if (data != null) {
+            if (data != null && data.Length >= 4) {
                 byte[] addKeyArray = new byte[] {
                                         (byte)(data[data.Length - 4] ^ EncryptedKeys[ (int)( 0 % EncryptedKeys.Length) ]),
                                         (byte)(data[data.Length - 3] ^ EncryptedKeys[ (int)( 1 % EncryptedKeys.Length) ]),
@@ -170,7 +170,7 @@ namespace Prirobex {
 
                 uint resizeCount;
                 if (UInt32.TryParse(System.Text.Encoding.ASCII.GetString(addKeyArray), out resizeCount)) {
-                    if( resizeCount < data.Length-4 ) {
+                    if( resizeCount <= data.Length-4 ) {
                         CryptionBinary(ref data, addKeyArray);
                         byte[] cryptionBuffer = new byte[data.Length - (resizeCount + 4)];
                         Array.Copy(data, cryptionBuffer, cryptionBuffer.Length);

@@ -27,7 +27,7 @@ namespace Prirobex {
             }
 
             // 結果
-            isValidate = Directory.Exists(directoryName);
+            isValidate = string.IsNullOrEmpty(directoryName) || Directory.Exists(directoryName);
 
             return isValidate;
         }
@@ -48,7 +48,7 @@ namespace Prirobex {
             }
 
             // 結果
-            isValidate = Directory.Exists(directoryName);
+            isValidate = string.IsNullOrEmpty(directoryName) || Directory.Exists(directoryName);
 
             return isValidate;
         }
@@ -242,6 +242,7 @@ namespace Prirobex {
 
         static private T ReadObjectInternal<T>(FileStream fs) {
             System.Runtime.Serialization.Formatters.Binary.BinaryFormatter bformat = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+            bformat.Binder = new SaveDataBinder(typeof(T), null);
             System.Object temp = bformat.Deserialize(fs);
             return (T)temp;
         }
@@ -255,6 +256,7 @@ namespace Prirobex {
             FastCryption.DecryptResizeBuffer(ref bbyte);
 
             System.Runtime.Serialization.Formatters.Binary.BinaryFormatter bformat = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+            bformat.Binder = new SaveDataBinder(typeof(T), null);
             using (MemoryStream ms = new MemoryStream(bbyte)) {
                 System.Object temp = bformat.Deserialize(ms);
                 return (T)temp;

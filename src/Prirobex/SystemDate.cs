@@ -202,13 +202,13 @@ namespace Prirobex
             // dateTimeString = "YYYY/MM/DD HH:MM:SS"
 
             // Kind=Unspecifiedの時間へ
-            DateTime utcTime = System.Convert.ToDateTime(dateTimeString);
+            DateTime utcTime = System.Convert.ToDateTime(dateTimeString, System.Globalization.CultureInfo.InvariantCulture);
 
             // UTCの時間へ
             utcTime = new DateTime(utcTime.Ticks, DateTimeKind.Utc);
 
             // The parsed fields are kept as they are and only relabelled as UTC, with no offset
-            // applied. Parsing uses the current culture, and a null or unparseable string throws.
+            // applied. Parsing uses the invariant culture, and a null or unparseable string throws.
             return utcTime;
         }
     }
